@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Start and Update are empty.
+/// </summary>
+public class BackgroundCamera : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Start and Update are empty.
+/// </summary>
+public class GameServerData : MonoBehaviour
+{
+    private void Start() {
+        
+    }
+    void Update()
+    {
+    }
+}

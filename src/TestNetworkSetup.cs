@@ -1,0 +1,38 @@
+using UnityEngine;
+using Mirror;
+
+public class TestNetworkSetup : MonoBehaviour
+{
+    public NetworkManager netManager;
+
+    public bool isDedicated;
+    public bool isHost;
+    // Start is called before the first frame update
+    void Start()
+    {
+        // Dedicated takes priority over host. With neither flag set, this instance starts as a
+        // client.
+        if (isDedicated)
+        {
+
+            netManager.StartServer();
+        }
+        else if (isHost)
+        {
+
+            netManager.StartHost();
+        }
+        else
+        {
+
+            netManager.StartClient();
+        }
+      
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,39 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Networking;
+
+public class UploadData : MonoBehaviour
+{
+  
+    /// <summary>
+    /// The coroutine uses its own local copy of the same bytes.
+    /// </summary>
+    byte[] myData = System.Text.Encoding.UTF8.GetBytes("This is some test data");
+
+    void Start()
+    {
+         StartCoroutine(Upload());
+    }
+
+
+    IEnumerator Upload()
+    {
+        byte[] myData = System.Text.Encoding.UTF8.GetBytes("This is some test data");
+        string url = "https://lobby.example:7778/";
+        // A PUT to the server root; the result is only logged.
+        UnityWebRequest www = UnityWebRequest.Put(url, myData);
+
+        // Wait for upload to complete
+        yield return www.SendWebRequest();
+        
+        if (www.isNetworkError || www.isHttpError) 
+        {
+            Debug.Log("Upload Data: " + www.error);
+        }
+        else 
+        {
+            Debug.Log("Upload complete!");
+        }
+    }
+}
