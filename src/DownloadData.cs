@@ -6,7 +6,7 @@ using UnityEngine.Networking;
 
 public class DownloadData : MonoBehaviour
 {
-    string url = "https://lobby.example:7778/GetServers";
+    public string url = "https://lobby.example:7778/GetServers";
     string testtext;
 
     void Start()

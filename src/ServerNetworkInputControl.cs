@@ -9,7 +9,7 @@ public class ServerNetworkInputControl : NetworkBehaviour
 {
 
 	[HideInInspector] public Hub _hub;        
-	GameObject match;	                           
+	public GameObject match;	                           
     [Space]
     [Header("Server Shot")]
     public Vector3   hitPoint;

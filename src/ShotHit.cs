@@ -23,6 +23,7 @@ public class ShotHit : MonoBehaviour
     // is chosen.
     if (playerHit == true) { audioSource.clip = playerHitSound; }
     else { audioSource.clip = defaultHitSound; }
+    audioSource.Play();
   }
 
   void Update()

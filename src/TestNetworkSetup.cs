@@ -7,6 +7,7 @@ public class TestNetworkSetup : MonoBehaviour
 
     public bool isDedicated;
     public bool isHost;
+    public GameObject matchPrefab;
     // Start is called before the first frame update
     void Start()
     {
@@ -27,6 +28,9 @@ public class TestNetworkSetup : MonoBehaviour
 
             netManager.StartClient();
         }
+
+        // The server spawns the match, which the players find as "Match(Clone)".
+        if (NetworkServer.active) NetworkServer.Spawn(Instantiate(matchPrefab));
       
     }
 

@@ -10,6 +10,7 @@ public class UploadData : MonoBehaviour
     /// The coroutine uses its own local copy of the same bytes.
     /// </summary>
     byte[] myData = System.Text.Encoding.UTF8.GetBytes("This is some test data");
+    public string url = "https://lobby.example:7778/";
 
     void Start()
     {
@@ -20,7 +21,6 @@ public class UploadData : MonoBehaviour
     IEnumerator Upload()
     {
         byte[] myData = System.Text.Encoding.UTF8.GetBytes("This is some test data");
-        string url = "https://lobby.example:7778/";
         // A PUT to the server root; the result is only logged.
         UnityWebRequest www = UnityWebRequest.Put(url, myData);
 

@@ -1,0 +1,49 @@
+using System.Linq;
+using Mirror;
+using UnityEngine;
+
+/// <summary>
+/// After game over, counts restartTime down on the server; at its end every player stands at a start
+/// position with full life, all points are 0 and the match goes on.
+/// </summary>
+public class RespawnOnRestartPlayers : NetworkBehaviour
+{
+    public Deathmatch _deathmatch;
+    public Respawn _respawn;
+
+    public float restartTimeStart = 10;
+    public float restartTime = 10;
+
+    void Start()
+    {
+        _respawn = GetComponent<Respawn>();
+    }
+
+    void Update()
+    {
+        if (!isServer) return;
+
+        if (_deathmatch.gameOver == false)
+        {
+            restartTime = restartTimeStart;
+            return;
+        }
+
+        restartTime -= Time.deltaTime;
+
+        if (restartTime <= 0)
+        {
+            foreach (uint playerID in _deathmatch.playersPoints.Keys.ToList())
+            {
+                _respawn.PlayerToStartPosition(playerID);
+                _deathmatch.playersPoints[playerID] = 0;
+
+                // A countdown still running for an eliminated player would move it once more.
+                NetworkInputRespawn networkInputRespawn = NetworkIdentity.spawned[playerID].gameObject.GetComponent<NetworkInputRespawn>();
+                networkInputRespawn.respawnTimer = 0;
+                networkInputRespawn.respawn = false;
+            }
+            _deathmatch.gameOver = false;
+        }
+    }
+}
