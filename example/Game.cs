@@ -255,7 +255,8 @@ namespace Example
             s.AppendLine($"  cameras: {(hub.tpsCam.enabled ? "TPSCamera on" : "TPSCamera off")}, {(hub.fpsCam.enabled ? "FPSCamera on" : "FPSCamera off")}"
                 + $"; animator moving {hub._animator.GetBool("moving")} jump {hub._animator.GetBool("jump")} state {(hub._animator.GetCurrentAnimatorStateInfo(0).IsName("Jump") ? "Jump" : "-")}"
                 + $"; IK feet {hub._animator.GetIKPositionWeight(AvatarIKGoal.LeftFoot):0.00}/{hub._animator.GetIKPositionWeight(AvatarIKGoal.RightFoot):0.00}"
-                + $" left hand {hub._animator.GetIKPositionWeight(AvatarIKGoal.LeftHand):0.00}; spine limit default {hub._aimIK.solver.bones[0].rotationLimit.defaultLocalRotation.eulerAngles}");
+                + $" left hand {hub._animator.GetIKPositionWeight(AvatarIKGoal.LeftHand):0.00} at {hub._animator.GetIKPosition(AvatarIKGoal.LeftHand)}"
+                + $" hand layer {hub._animator.GetLayerWeight(hub._animator.GetLayerIndex("HandL_Fingers")):0}; spine limit default {hub._aimIK.solver.bones[0].rotationLimit.defaultLocalRotation.eulerAngles}");
             var vfx = hub._characterVFX;
             s.AppendLine($"  effects: jetpack {(vfx.jetpack_Engine.isPlaying ? "on" : "off")}, friction"
                 + $" {string.Join(" ", new[] { vfx.leftHand_Friction, vfx.rightHand_Friction, vfx.leftFoot_Friction, vfx.rightFoot_Friction }.Where(p => p.isPlaying).Select(p => p.name).DefaultIfEmpty("none"))}"

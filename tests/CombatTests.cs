@@ -40,7 +40,7 @@ namespace Tests
 
             game.Log("hold Mouse_Y=5 30", "wait 20", "press Fire1");
             LineRenderer miss = Object.FindObjectsOfType<LaserBullet>().Single(b => b.isColliderhitted == false).GetComponent<LineRenderer>();
-            Assert.Equal(30, Vector3.Distance(miss.GetPosition(0), miss.GetPosition(1)), 3);
+            Assert.Equal(30, (miss.GetPosition(1) - miss.GetPosition(0)).magnitude, 3);
         }
 
         [Fact]

@@ -72,7 +72,7 @@ namespace Tests
 
             game.Log("hold Vertical=0.1 w Mouse_X=1 10");
 
-            Assert.True(Vector3.Distance(start, testest.position) > 0.4f);
+            Assert.True((testest.position - start).magnitude > 0.4f);
             Assert.True(player.position.z > spieler.position.z + 0.1f);
             Assert.True(c.localEulerAngles.y > 0.5f);
         }

@@ -10,7 +10,7 @@ namespace Tests
     {
         static Deathmatch Match => GameObject.Find("Match(Clone)").GetComponent<Deathmatch>();
 
-        static bool AtStart(Vector3 position) => Match.startPositions.Any(p => Vector3.Distance(p.position, position) < 0.01f);
+        static bool AtStart(Vector3 position) => Match.startPositions.Any(p => (p.position - position).magnitude < 0.01f);
 
         static void Eliminate(Game game, Vector3 target)
         {

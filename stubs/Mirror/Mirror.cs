@@ -15,7 +15,7 @@ namespace Mirror
 
     public class NetworkConnection
     {
-        public readonly int connectionId;
+        internal readonly int connectionId;
         public NetworkConnection(int connectionId) { this.connectionId = connectionId; }
     }
 
@@ -37,7 +37,7 @@ namespace Mirror
 
     public class NetworkBehaviour : MonoBehaviour
     {
-        public NetworkIdentity netIdentity
+        NetworkIdentity netIdentity
         {
             get
             {
@@ -56,9 +56,9 @@ namespace Mirror
         public NetworkConnectionToClient connectionToClient => netIdentity?.connectionToClient;
     }
 
-    public static class NetworkClient
+    static class NetworkClient
     {
-        public static bool active { get; internal set; }
+        internal static bool active { get; set; }
     }
 
     public static class NetworkServer

@@ -10,7 +10,7 @@ namespace UnityEngine
         static float frameTime = 0.02f;
         public static float deltaTime => frameTime;
         public static float unscaledDeltaTime => frameTime;
-        public static float fixedDeltaTime => frameTime;
+        internal static float fixedDeltaTime => frameTime;
         public static float time { get; private set; }
         public static int frameCount { get; private set; }
 
@@ -92,13 +92,13 @@ namespace UnityEngine
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
-        public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
+        internal static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
         /// <summary>Draws nothing: there is no renderer.</summary>
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     public class AsyncOperation
     {
-        public virtual bool isDone => true;
+        internal virtual bool isDone => true;
     }
 }

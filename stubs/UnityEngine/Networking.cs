@@ -21,13 +21,13 @@ namespace UnityEngine.Networking
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
-        public string url;
-        public string method;
+        readonly string url;
+        readonly string method;
         public DownloadHandler downloadHandler;
         byte[] body;
 
         public string error { get; private set; }
-        public long responseCode { get; private set; }
+        long responseCode;
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
 

@@ -163,7 +163,7 @@ namespace UnityEngine
         public Vector3 localPosition { get => localPositionValue; set => localPositionValue = value; }
         public Quaternion localRotation { get => localRotationValue; set => localRotationValue = Clean(value); }
         public Vector3 localScale { get => localScaleValue; set => localScaleValue = value; }
-        public Vector3 localEulerAngles { get => localRotationValue.eulerAngles; set => localRotation = Quaternion.Euler(value); }
+        public Vector3 localEulerAngles => localRotationValue.eulerAngles;
 
         public Vector3 position
         {
@@ -175,7 +175,7 @@ namespace UnityEngine
             get => parentTransform == null ? localRotationValue : parentTransform.rotation * localRotationValue;
             set => localRotationValue = parentTransform == null ? Clean(value) : Clean(Quaternion.Inverse(parentTransform.rotation) * Clean(value));
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 lossyScale => parentTransform == null ? localScaleValue : Vector3.Scale(parentTransform.lossyScale, localScaleValue);
 
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }

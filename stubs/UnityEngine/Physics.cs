@@ -94,8 +94,8 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+        internal const int IgnoreRaycastLayer = 1 << 2;
+        internal const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
             Cast(ray.origin, ray.direction, 0, out hitInfo, maxDistance, layerMask);
@@ -141,12 +141,12 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public float mass = 1;
         public float drag;
         public float angularDrag = 0.05f;
         public bool isKinematic;
         public bool freezeRotation;
+        Vector3 angularVelocity;
         Vector3 velocityChange;
         Vector3 angularVelocityChange;
 

@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public Color color = Color.white;
         public Material(string name) { this.name = name; }
-        public Material(Material source) : this(source.name + " (Instance)") { color = source.color; }
     }
 
     public class Texture : Object { }
@@ -18,15 +17,10 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material sharedMaterial;
         [NonSerialized] Material instance;
 
-        /// <summary>Like Unity, the first read makes this renderer its own copy of the shared material.</summary>
-        public Material material
-        {
-            get => instance ??= sharedMaterial == null ? new Material("Default-Material") : new Material(sharedMaterial);
-            set => instance = value;
-        }
+        /// <summary>Like Unity, each renderer makes its own material instance on the first read.</summary>
+        public Material material => instance ??= new Material("Default-Material (Instance)");
 
         /// <summary>A unit mesh: the bounds are the object's scale around its position.</summary>
         public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
@@ -76,9 +70,9 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000;
+        internal float fieldOfView = 60;
+        internal float nearClipPlane = 0.3f;
+        internal float farClipPlane = 1000;
 
         /// <summary>The first enabled camera tagged "MainCamera".</summary>
         public static Camera main => Engine.Objects.Where(g => g.IsLive && g.activeInHierarchy && g.tag == "MainCamera")
@@ -153,7 +147,6 @@ namespace UnityEngine
 
     public abstract class StateMachineBehaviour : ScriptableObject
     {
-        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
@@ -161,8 +154,8 @@ namespace UnityEngine
     /// <summary>
     /// Stand-in for a state of an animator controller: entered while its bool parameter is true, or,
     /// with no parameter, once each time the animator starts; left when the parameter turns false or
-    /// after length seconds. Its behaviour gets OnStateEnter, then OnStateMove each later frame, then
-    /// OnStateExit.
+    /// after length seconds. Its behaviour gets OnStateMove each frame after the one it was entered
+    /// in, then OnStateExit.
     /// </summary>
     [Serializable]
     public class AnimatorState
@@ -182,7 +175,6 @@ namespace UnityEngine
         public AnimatorState[] states = new AnimatorState[0];
         [NonSerialized] int lastStep = -10;
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
         readonly Dictionary<AvatarIKGoal, Vector3> ikPositions = new Dictionary<AvatarIKGoal, Vector3>();
         readonly Dictionary<AvatarIKGoal, Quaternion> ikRotations = new Dictionary<AvatarIKGoal, Quaternion>();
@@ -190,14 +182,11 @@ namespace UnityEngine
         readonly Dictionary<AvatarIKGoal, float> ikRotationWeights = new Dictionary<AvatarIKGoal, float>();
         readonly Dictionary<AvatarIKHint, Vector3> hintPositions = new Dictionary<AvatarIKHint, Vector3>();
         readonly Dictionary<AvatarIKHint, float> hintWeights = new Dictionary<AvatarIKHint, float>();
-        /// <summary>Stand-in record: the look-at weights and position last set.</summary>
-        [NonSerialized] public float[] lookAtWeights = new float[5];
-        [NonSerialized] public Vector3 lookAtPosition;
 
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
-        public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0;
+        /// <summary>No clip is played, so curve parameters stay 0.</summary>
+        public float GetFloat(string name) => 0;
 
         public int GetLayerIndex(string layerName) => Array.IndexOf(layers, layerName);
         public void SetLayerWeight(int layerIndex, float weight) => layerWeights[layerIndex] = weight;
@@ -223,9 +212,9 @@ namespace UnityEngine
         public void SetIKRotationWeight(AvatarIKGoal goal, float value) => ikRotationWeights[goal] = value;
         public void SetIKHintPosition(AvatarIKHint hint, Vector3 hintPosition) => hintPositions[hint] = hintPosition;
         public void SetIKHintPositionWeight(AvatarIKHint hint, float value) => hintWeights[hint] = value;
-        public void SetLookAtWeight(float weight, float bodyWeight, float headWeight, float eyesWeight, float clampWeight) =>
-            lookAtWeights = new[] { weight, bodyWeight, headWeight, eyesWeight, clampWeight };
-        public void SetLookAtPosition(Vector3 position) => lookAtPosition = position;
+        /// <summary>The head and body look-at is not recorded.</summary>
+        public void SetLookAtWeight(float weight, float bodyWeight, float headWeight, float eyesWeight, float clampWeight) { }
+        public void SetLookAtPosition(Vector3 position) { }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) =>
             new AnimatorStateInfo { stateName = states.FirstOrDefault(s => s.active)?.name };
@@ -257,7 +246,6 @@ namespace UnityEngine
                 {
                     s.active = true;
                     s.time = 0;
-                    s.behaviour?.OnStateEnter(this, info, 0);
                 }
             }
         }
