@@ -126,7 +126,10 @@ namespace Example
             Engine.Frame();
         }
 
-        /// <summary>Sends one frame of the joined player's controls, as its own machine would.</summary>
+        /// <summary>
+        /// Sends one frame of the joined player's controls, as its own machine would. A Command runs
+        /// where it is called, so on a client it sets what the server would hand on to the copy.
+        /// </summary>
         public void SendRemote(PlayerInputMap map)
         {
             var hub = joined.GetComponent<Hub>();
@@ -136,21 +139,9 @@ namespace Example
                 var ray = new Ray(hub._gun.muzzle.position, hub._gun.muzzle.forward);
                 bool anyHit = Physics.Raycast(ray, out RaycastHit hit);
                 remoteShots = Math.Max(remoteShots, hub._gun.shotCounter) + 1;
-                Vector3 point = anyHit ? hit.point : ray.GetPoint(30.0f);
-                if (NetworkServer.active) hub._networkOutputControl.CmdShot(remoteShots, point, hit.normal, anyHit);
-                else SetShot(hub._networkInputShot, remoteShots, point, hit.normal, anyHit);
+                hub._networkOutputControl.CmdShot(remoteShots, anyHit ? hit.point : ray.GetPoint(30.0f), hit.normal, anyHit);
             }
-            if (NetworkServer.active) remoteSender.LocalPlayerSendInput(map);
-            // On a client the server's TargetRpcs and SyncVars would bring them.
-            else hub._networkInputControl._playerKeyMap = map;
-        }
-
-        static void SetShot(NetworkInputShot shot, int shotCount, Vector3 point, Vector3 normal, bool anyHit)
-        {
-            shot.shotCount = shotCount;
-            shot.hitPoint = point;
-            shot.hitNormal = normal;
-            shot.anyHit = anyHit;
+            remoteSender.LocalPlayerSendInput(map);
         }
 
         // The menu's buttons: the quit window, Refresh, a click on a row, Join.
@@ -272,6 +263,8 @@ namespace Example
             if (played.Count > 0) s.AppendLine($"{label} played: {string.Join(", ", played)}");
         }
 
+        static string ColorName(Color c) => c == Color.green ? "green" : c == Color.red ? "red" : c == Color.gray ? "grey" : c.ToString();
+
         static void Hud(StringBuilder s, Hub hub)
         {
             Transform canvas = hub.transform.Find("EventSystem/Canvas");
@@ -280,7 +273,7 @@ namespace Example
             var gui = hub._playerGUI;
             Transform scores = canvas.Find("Score");
             s.AppendLine($"  HUD: health bar {gui.healthbar.GetComponent<RectTransform>().sizeDelta.x:0}, \"{Text("Panel_CharacterStats/Left/Mode/Text")}\","
-                + $" \"{Text("Panel_CharacterStats/Left/Stabilizer/Text")}\" ({(canvas.Find("Panel_CharacterStats/Left/Stabilizer/Text").GetComponent<Text>().color == Color.green ? "green" : "grey")}),"
+                + $" \"{Text("Panel_CharacterStats/Left/Stabilizer/Text")}\" ({ColorName(canvas.Find("Panel_CharacterStats/Left/Stabilizer/Text").GetComponent<Text>().color)}),"
                 + $" speed bar {gui.speedbar.GetComponent<RectTransform>().sizeDelta.y:0.0}");
             s.AppendLine($"  HUD: scores {string.Join(" | ", scores.Cast<Transform>().Select(t => t.GetComponent<Text>().text))}");
             s.AppendLine($"  HUD: banner \"{Text("Elimination/Text")}\"{Shown("Elimination")}, game over \"{Text("GameOver/Text")}\"{Shown("GameOver")},"
