@@ -52,7 +52,6 @@ namespace UnityEngine
             held.Clear();
             heldLastFrame.Clear();
         }
-        internal static void BeginFrame() { }
         internal static void EndFrame() => heldLastFrame = new HashSet<string>(held);
 
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0;

@@ -52,7 +52,6 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.Advance();
-            Input.BeginFrame();
             // Components created while Start runs get their own Start in the same frame.
             while (true)
             {
@@ -152,12 +151,6 @@ namespace UnityEngine
             {
                 pendingDestroy.Remove(item.Key);
                 if (item.Key is GameObject g) DestroyObject(g);
-                else if (item.Key is Component c && !c.destroyed)
-                {
-                    c.destroyed = true;
-                    c.gameObject.components.Remove(c);
-                }
-                else item.Key.destroyed = true;
             }
         }
 
@@ -280,46 +273,31 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var coroutine = new Coroutine { owner = owner };
-            coroutine.stack.Push(routine);
+            var coroutine = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(coroutine);
             Resume(coroutine);
             return coroutine;
         }
 
+        // A routine waits a frame at each yield, or until the operation it yields is done.
         static void RunCoroutines()
         {
             foreach (Coroutine coroutine in coroutines.ToList())
             {
-                object waiting = coroutine.stack.Count > 0 ? coroutine.stack.Peek().Current : null;
-                if (waiting is AsyncOperation operation && !operation.isDone) continue;
+                if (coroutine.routine.Current is AsyncOperation operation && !operation.isDone) continue;
                 Resume(coroutine);
             }
         }
 
         static void Resume(Coroutine coroutine)
         {
-            while (coroutine.stack.Count > 0)
+            try
             {
-                if (coroutine.owner.destroyed) break;
-                IEnumerator top = coroutine.stack.Peek();
-                bool more;
-                try
-                {
-                    more = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    break;
-                }
-                if (!more)
-                {
-                    coroutine.stack.Pop();
-                    continue;
-                }
-                if (top.Current is IEnumerator nested) coroutine.stack.Push(nested);
-                else return;
+                if (!coroutine.owner.destroyed && coroutine.routine.MoveNext()) return;
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
             }
             coroutines.Remove(coroutine);
         }

@@ -142,7 +142,7 @@ namespace UnityEngine
 
     public sealed class Coroutine
     {
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal MonoBehaviour owner;
     }
 

@@ -5,18 +5,13 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Collider : Component
+    public abstract class Collider : Component
     {
         public bool enabled = true;
 
         // Distance along the ray to where a sphere of the given radius first touches this collider,
         // with the surface normal there; no hit when the ray starts inside.
-        internal virtual bool Cast(Vector3 origin, Vector3 direction, float radius, out float distance, out Vector3 normal)
-        {
-            distance = 0;
-            normal = Vector3.zero;
-            return false;
-        }
+        internal abstract bool Cast(Vector3 origin, Vector3 direction, float radius, out float distance, out Vector3 normal);
     }
 
     public class BoxCollider : Collider
@@ -87,7 +82,6 @@ namespace UnityEngine
         public Vector3 normal;
         public float distance;
         public Collider collider;
-        public Transform transform => collider == null ? null : collider.transform;
     }
 
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
