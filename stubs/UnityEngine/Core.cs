@@ -95,9 +95,4 @@ namespace UnityEngine
         /// <summary>Draws nothing: there is no renderer.</summary>
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
-
-    public class AsyncOperation
-    {
-        internal virtual bool isDone => true;
-    }
 }

@@ -254,14 +254,6 @@ namespace UnityEngine
                     }
                     copy = newArray;
                     return true;
-                case IList list when value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>):
-                    var newList = (IList)Activator.CreateInstance(value.GetType());
-                    foreach (object item in list)
-                    {
-                        newList.Add(TryCopy(item, map, out object element) ? element : null);
-                    }
-                    copy = newList;
-                    return true;
             }
             Type type = value.GetType();
             if (type.IsValueType) return true;
@@ -279,14 +271,10 @@ namespace UnityEngine
             return coroutine;
         }
 
-        // A routine waits a frame at each yield, or until the operation it yields is done.
+        // A routine goes on a frame after each yield; a web request it yields is already answered.
         static void RunCoroutines()
         {
-            foreach (Coroutine coroutine in coroutines.ToList())
-            {
-                if (coroutine.routine.Current is AsyncOperation operation && !operation.isDone) continue;
-                Resume(coroutine);
-            }
+            foreach (Coroutine coroutine in coroutines.ToList()) Resume(coroutine);
         }
 
         static void Resume(Coroutine coroutine)

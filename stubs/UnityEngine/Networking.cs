@@ -15,7 +15,7 @@ namespace UnityEngine.Networking
 
     public class DownloadHandlerBuffer : DownloadHandler { }
 
-    public class UnityWebRequestAsyncOperation : AsyncOperation { }
+    public class UnityWebRequestAsyncOperation { }
 
     public class UnityWebRequest
     {
