@@ -68,8 +68,6 @@ namespace Example
                 case "debugger":
                     Debugger();
                     return true;
-                case "screen":
-                    return true;
             }
             return false;
         }

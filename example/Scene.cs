@@ -236,7 +236,7 @@ namespace Example
             Transform spine1 = Make(spine, "Spine1", new Vector3(0, 0.2f, 0), typeof(RotationLimitAngle)).transform;
             foreach (Rigidbody bone in new[] { hips, spine }.Select(t => t.GetComponent<Rigidbody>())) bone.isKinematic = true;
             player.GetComponent<AimIK>().solver.bones = new[] { spine, spine1 }
-                .Select(t => new Bone { transform = t, rotationLimit = t.GetComponent<RotationLimitAngle>() }).ToArray();
+                .Select(t => new Bone { rotationLimit = t.GetComponent<RotationLimitAngle>() }).ToArray();
             Transform leftArm = Make(Make(spine1, "LeftShoulder", new Vector3(-0.2f, 0.2f, 0)).transform, "LeftArm", new Vector3(-0.15f, 0, 0)).transform;
             Make(Make(leftArm, "LeftForeArm", new Vector3(-0.25f, 0, 0)).transform, "LeftHand", new Vector3(-0.25f, 0, 0));
             Transform rightArm = Make(Make(spine1, "RightShoulder", new Vector3(0.2f, 0.2f, 0)).transform, "RightArm", new Vector3(0.15f, 0, 0)).transform;

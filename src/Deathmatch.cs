@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using Mirror;
 using UnityEngine;
 
@@ -54,9 +53,12 @@ public class Deathmatch : NetworkBehaviour
             }
         }
 
-        if (playersPoints.Values.Any(points => points >= winnerPoints))
+        foreach (int points in playersPoints.Values)
         {
-            gameOver = true;
+            if (points >= winnerPoints)
+            {
+                gameOver = true;
+            }
         }
 
         _respawnDeadPlayers.SetTimer();

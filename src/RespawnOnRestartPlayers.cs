@@ -1,4 +1,4 @@
-using System.Linq;
+using System.Collections.Generic;
 using Mirror;
 using UnityEngine;
 
@@ -33,15 +33,17 @@ public class RespawnOnRestartPlayers : NetworkBehaviour
 
         if (restartTime <= 0)
         {
-            foreach (uint playerID in _deathmatch.playersPoints.Keys.ToList())
+            foreach (KeyValuePair<uint, NetworkIdentity> item in NetworkIdentity.spawned)
             {
-                _respawn.PlayerToStartPosition(playerID);
-                _deathmatch.playersPoints[playerID] = 0;
+                if (item.Value.gameObject.GetComponent<Life>())
+                {
+                    _respawn.PlayerToStartPosition(item.Key);
+                    _deathmatch.playersPoints[item.Key] = 0;
 
-                // A countdown still running for an eliminated player would move it once more.
-                NetworkInputRespawn networkInputRespawn = NetworkIdentity.spawned[playerID].gameObject.GetComponent<NetworkInputRespawn>();
-                networkInputRespawn.respawnTimer = 0;
-                networkInputRespawn.respawn = false;
+                    // A countdown still running for an eliminated player would move it once more.
+                    item.Value.gameObject.GetComponent<NetworkInputRespawn>().respawnTimer = 0;
+                    item.Value.gameObject.GetComponent<NetworkInputRespawn>().respawn = false;
+                }
             }
             _deathmatch.gameOver = false;
         }

@@ -18,7 +18,6 @@ namespace RootMotion.FinalIK
     [Serializable]
     public class Bone
     {
-        public Transform transform;
         public RotationLimit rotationLimit;
     }
 

@@ -28,7 +28,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, Tab }
+    public enum KeyCode { Tab }
 
     /// <summary>Axes, buttons and keys by name. GetButtonDown and GetButtonUp hold in the frame the state changed.</summary>
     public static class Input
@@ -72,7 +72,7 @@ namespace UnityEngine
         public static int height = 1080;
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
+    public enum CursorLockMode { Locked }
 
     public static class Cursor
     {

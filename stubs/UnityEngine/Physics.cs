@@ -84,7 +84,7 @@ namespace UnityEngine
         public Collider collider;
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Acceleration, Impulse }
 
     public static class Physics
     {
@@ -153,8 +153,7 @@ namespace UnityEngine
         {
             ForceMode.Force => amount / mass * Time.fixedDeltaTime,
             ForceMode.Acceleration => amount * Time.fixedDeltaTime,
-            ForceMode.Impulse => amount / mass,
-            _ => amount,
+            _ => amount / mass,
         };
 
         internal void Integrate(float dt)
