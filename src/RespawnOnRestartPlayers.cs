@@ -40,7 +40,9 @@ public class RespawnOnRestartPlayers : NetworkBehaviour
                     _respawn.PlayerToStartPosition(item.Key);
                     _deathmatch.playersPoints[item.Key] = 0;
 
-                    // A countdown still running for an eliminated player would move it once more.
+                    // A countdown still running for an eliminated player would move it once more,
+                    // and one would start this frame while its Life still reads eliminated.
+                    item.Value.gameObject.GetComponent<Life>().eliminated = false;
                     item.Value.gameObject.GetComponent<NetworkInputRespawn>().respawnTimer = 0;
                     item.Value.gameObject.GetComponent<NetworkInputRespawn>().respawn = false;
                 }

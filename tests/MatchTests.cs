@@ -69,14 +69,20 @@ namespace Tests
             Assert.True(Match.gameOver);
             Assert.Equal("Winner", game.LocalPlayer.Hud("GameOver/Text"));
             Assert.Equal("Match restart in 10.00", game.LocalPlayer.Hud("Respawn/Text"));
+            game.Run("press k");
 
             game.Until(() => !Match.gameOver, 600);
             game.Run("wait 1");
             Assert.All(Match.playersPoints.Values, points => Assert.Equal(0, points));
             Assert.True(AtStart(game.LocalPlayer.transform.position) && AtStart(game.Joined.transform.position));
-            Assert.Equal(100, game.Joined.Hub()._life.lifepoints_current);
+            Assert.Equal(100, game.LocalPlayer.Hub()._life.lifepoints_current);
             Assert.False(game.LocalPlayer.transform.Find("EventSystem/Canvas/GameOver").gameObject.activeSelf);
             Assert.Equal(0, Match.playersPoints[host]);
+
+            // The player eliminated at the restart is put back once.
+            game.Run("hold MoveFrontBack=1 50");
+            game.Run("wait 600");
+            Assert.False(AtStart(game.LocalPlayer.transform.position));
         }
     }
 }
