@@ -299,9 +299,9 @@ public class CharacterControlCenter : NetworkBehaviour
             input_physic_leftRight,
             input_physic_forwardBackward);
 
-        _hub._snap.Movement(input_physic_leftRight * _hub._snap.speed,
+        _hub._snap.Movement(_hub._snap.leftRight * _hub._snap.speed,
             -0,
-            input_physic_forwardBackward * _hub._snap.speed);
+            _hub._snap.forwardBackward * _hub._snap.speed);
     }
 
     void FlyMovement()

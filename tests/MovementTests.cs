@@ -43,7 +43,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Snapping_puts_the_body_one_unit_above_the_surface_and_it_walks_at_walk_speed()
+        public void Snapping_puts_the_body_one_unit_above_the_surface_and_it_walks_at_walk_speed_and_runs_straight()
         {
             Game game = Play.Start();
             GameObject player = game.LocalPlayer;
@@ -52,9 +52,16 @@ namespace Tests
             Assert.True(player.Hub()._snap.isActive);
             Assert.Equal(1, player.transform.position.y, 3);
 
-            float z = player.transform.position.z;
-            game.Run("hold MoveFrontBack=1 10");
-            Assert.Equal(10 * 0.03f, player.transform.position.z - z, 3);
+            Vector3 start = player.transform.position;
+            game.Run("hold MoveFrontBack=1 MoveLeftRight=1 10");
+            Assert.Equal(10 * 0.03f, player.transform.position.z - start.z, 3);
+            Assert.Equal(10 * 0.03f, player.transform.position.x - start.x, 3);
+
+            // Running suppresses strafing.
+            start = player.transform.position;
+            game.Run("hold MoveFrontBack=1 MoveLeftRight=1 Sprint 10");
+            Assert.True(player.transform.position.z - start.z > 10 * 0.03f);
+            Assert.Equal(start.x, player.transform.position.x, 3);
         }
 
         [Fact]
