@@ -45,8 +45,9 @@ namespace Example
         /// <summary>Runs one typed line. Returns false when the line is not understood.</summary>
         public bool Run(string line)
         {
-            string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (words.Length == 0 || words[0].StartsWith("#")) return true;
+            // Text from a '#' on is a comment.
+            string[] words = line.Split('#')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) return true;
             string[] args = words.Skip(1).ToArray();
             switch (words[0])
             {
@@ -73,21 +74,23 @@ namespace Example
         }
 
         // Axes given as Name=value and buttons or keys given by name are held for the frames, then
-        // released for one more frame. An underscore stands for a space ("Mouse_X=5").
+        // released for one more frame. An underscore stands for a space ("Mouse_X=5"). A line with a
+        // value that is not a number holds nothing.
         void Hold(string[] args)
         {
             int frames = args.Length > 0 && int.TryParse(args[^1], out int n) ? n : 1;
-            var specs = args.Where(a => !int.TryParse(a, out _)).Select(a => a.Replace('_', ' ').Split('=')).ToList();
-            foreach (string[] spec in specs)
+            var specs = args.Where(a => !int.TryParse(a, out _)).Select(a => a.Replace('_', ' ').Split('='))
+                .Select(spec => (name: spec[0], value: spec.Length == 2 ? Number(spec[1]) : (float?)null)).ToList();
+            foreach (var spec in specs)
             {
-                if (spec.Length == 2) Input.SetAxis(spec[0], Number(spec[1]));
-                else Input.SetButton(spec[0], true);
+                if (spec.value is float value) Input.SetAxis(spec.name, value);
+                else Input.SetButton(spec.name, true);
             }
             Frames(frames);
-            foreach (string[] spec in specs)
+            foreach (var spec in specs)
             {
-                if (spec.Length == 2) Input.SetAxis(spec[0], 0);
-                else Input.SetButton(spec[0], false);
+                if (spec.value != null) Input.SetAxis(spec.name, 0);
+                else Input.SetButton(spec.name, false);
             }
             Frames(1);
         }
@@ -131,13 +134,21 @@ namespace Example
         public void SendRemote(PlayerInputMap map)
         {
             var hub = joined.GetComponent<Hub>();
-            if (map.fire1)
+            // That machine reads no input while its player is eliminated.
+            if (map.fire1 && !hub._life.eliminated)
             {
                 // The owner's gun casts from the same muzzle and reports the shot before its input.
                 var ray = new Ray(hub._gun.muzzle.position, hub._gun.muzzle.forward);
                 bool anyHit = Physics.Raycast(ray, out RaycastHit hit);
                 remoteShots = Math.Max(remoteShots, hub._gun.shotCounter) + 1;
                 hub._networkOutputControl.CmdShot(remoteShots, anyHit ? hit.point : ray.GetPoint(30.0f), hit.normal, anyHit);
+                // A hit on a player not yet eliminated is handed on as its Gun does, and the copy's
+                // NetworkOutputControl sends the damage at the end of the frame.
+                if (anyHit && hit.collider.tag == "Player" && !hit.collider.transform.root.GetComponent<Life>().eliminated)
+                {
+                    hub._networkInputDamage.hitOnNetId = hit.collider.transform.root.GetComponent<NetworkPlayerSetup>().netId;
+                    hub._networkOutputControl.sendDamage = true;
+                }
             }
             remoteSender.LocalPlayerSendInput(map);
         }

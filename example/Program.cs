@@ -15,7 +15,7 @@ namespace Example
         public static int Main(string[] args)
         {
             int portIndex = Array.IndexOf(args, "--lobby");
-            int lobbyPort = portIndex >= 0 ? int.Parse(args[portIndex + 1]) : 7778;
+            int lobbyPort = 7778;
             string[] words = args.Where((a, i) => portIndex < 0 || (i != portIndex && i != portIndex + 1)).ToArray();
             TextWriter screen = Console.Out;
             var log = new RepeatFilter(screen);
@@ -23,6 +23,7 @@ namespace Example
             Game game;
             try
             {
+                if (portIndex >= 0 && !int.TryParse(args.ElementAtOrDefault(portIndex + 1), out lobbyPort)) throw new ArgumentException("--lobby needs a port number");
                 game = new Game(words.FirstOrDefault() ?? "host", words.Skip(1).FirstOrDefault() ?? "main", lobbyPort);
             }
             catch (ArgumentException e)

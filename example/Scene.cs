@@ -154,6 +154,8 @@ namespace Example
             GameObject browser = Make(canvas.transform, "ServerBrowser", Vector3.zero, typeof(RectTransform), typeof(GenerateServerList));
             serverBrowser = browser.GetComponent<GenerateServerList>();
             serverBrowser.serverTestCount = 3;
+            // The serializer gives a scene's public array an empty array, never null.
+            serverBrowser.serverSelection = new ServerSelection[0];
             serverBrowser.serverList = Make(browser.transform, "ServerList", Vector3.zero, typeof(RectTransform));
             Make(serverBrowser.serverList.transform, "Panel_Titles", Vector3.zero, typeof(RectTransform), typeof(Text));
             serverBrowser.server = Engine.Prefab("Panel_Server");

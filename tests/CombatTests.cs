@@ -67,6 +67,22 @@ namespace Tests
         }
 
         [Fact]
+        public void A_joined_players_hits_sent_as_its_machine_would_eliminate_the_host_and_credit_the_shooter()
+        {
+            Game game = Play.Start();
+            GameObject host = game.LocalPlayer, joined = game.Join(new Vector3(0, 1, -10));
+            Deathmatch match = GameObject.Find("Match(Clone)").GetComponent<Deathmatch>();
+            match.winnerPoints = 1;
+
+            game.Log("remote fire1", "remote fire1", "remote fire1", "remote fire1", "wait 1");
+
+            Assert.True(host.Hub()._life.eliminated);
+            Assert.Equal("Eliminated by " + joined.NetId(), host.Hud("Elimination/Text"));
+            Assert.Equal(1, match.playersPoints[joined.NetId()]);
+            Assert.Equal("Loser", host.Hud("GameOver/Text"));
+        }
+
+        [Fact]
         public void K_eliminates_oneself_and_credits_nobody()
         {
             Game game = Play.HostWithJoined();

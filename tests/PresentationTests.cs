@@ -39,7 +39,7 @@ namespace Tests
         }
 
         [Fact]
-        public void The_hud_shows_the_banners_the_countdown_and_loser()
+        public void The_hud_shows_the_banners_and_the_countdown()
         {
             Game game = Play.HostWithJoined();
             GameObject player = game.LocalPlayer;
@@ -50,11 +50,6 @@ namespace Tests
             Assert.Equal(0, player.Hub()._playerGUI.healthbar.GetComponent<RectTransform>().sizeDelta.x);
             Assert.Equal("Eliminated by 0", player.Hud("Elimination/Text"));
             Assert.Equal("respawn in 09.98", player.Hud("Respawn/Text"));
-
-            Deathmatch match = GameObject.Find("Match(Clone)").GetComponent<Deathmatch>();
-            match.playersPoints[game.Joined.NetId()] = match.winnerPoints;
-            game.Run("wait 2");
-            Assert.Equal("Loser", player.Hud("GameOver/Text"));
         }
 
         [Fact]
