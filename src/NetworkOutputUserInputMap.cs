@@ -358,6 +358,13 @@ public class NetworkOutputUserInputMap : NetworkBehaviour
                 }
             }
         }
+        if (playerNetInput.fire2) {
+            foreach (KeyValuePair<int, NetworkConnectionToClient> conn in NetworkServer.connections) {
+                if (connectionToClient != conn.Value) {
+                    Target_Input_fire2(conn.Value, playerNetInput.fire2, _hub._gun.shotCounter);
+                }
+            }
+        }
         if (playerNetInput.forward != last_forward) {
             foreach (KeyValuePair<int, NetworkConnectionToClient> conn in NetworkServer.connections) {
                 if (connectionToClient != conn.Value) {
@@ -429,6 +436,14 @@ public class NetworkOutputUserInputMap : NetworkBehaviour
                 }
             }
             last_down = playerNetInput.down;
+        }
+        if (playerNetInput.crouch != last_crouch) {
+            foreach (KeyValuePair<int, NetworkConnectionToClient> conn in NetworkServer.connections) {
+                if (connectionToClient != conn.Value) {
+                    Target_Input_crouch(conn.Value, playerNetInput.crouch);
+                }
+            }
+            last_crouch = playerNetInput.crouch;
         }
         if (playerNetInput.slide != last_slide) {
             foreach (KeyValuePair<int, NetworkConnectionToClient> conn in NetworkServer.connections) {
@@ -503,6 +518,13 @@ public class NetworkOutputUserInputMap : NetworkBehaviour
             }
             last_selfKill = playerNetInput.selfKill;
         }
+        if (playerNetInput.snap) {
+            foreach (KeyValuePair<int, NetworkConnectionToClient> conn in NetworkServer.connections) {
+                if (connectionToClient != conn.Value) {
+                    Target_Input_snap(conn.Value, playerNetInput.snap);
+                }
+            }
+        }
     }
     /// <summary>
     /// A TargetRpc runs only on the client behind the given connection, on that client's copy of
@@ -524,10 +546,6 @@ public class NetworkOutputUserInputMap : NetworkBehaviour
     {
         _hub._networkInputControl._playerKeyMap.fire1 = input;
     }
-    /// <summary>
-    /// This TargetRpc and Target_Input_crouch are declared, but ServerPlayerSendInput never calls
-    /// either of them.
-    /// </summary>
     [TargetRpc]
     void Target_Input_fire2(NetworkConnection connection, bool input, int shotcount)
     {
@@ -627,5 +645,10 @@ public class NetworkOutputUserInputMap : NetworkBehaviour
     void Target_Input_selfKill(NetworkConnection connection, bool input)
     {
         _hub._networkInputControl._playerKeyMap.selfKill = input;
+    }
+    [TargetRpc]
+    void Target_Input_snap(NetworkConnection connection, bool input)
+    {
+        _hub._networkInputControl._playerKeyMap.snap = input;
     }
 }
