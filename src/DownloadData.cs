@@ -17,7 +17,7 @@ public class DownloadData : MonoBehaviour
     IEnumerator WaitForRequest()
     {
         // A POST with no body; the response is read as text through the buffer handler.
-        UnityWebRequest www = new UnityWebRequest(url, "POST");
+        using UnityWebRequest www = new UnityWebRequest(url, "POST");
         www.downloadHandler = new DownloadHandlerBuffer();
         
         // Wait for download to complete

@@ -223,14 +223,13 @@ public class PlayerGUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Reading playersPoints[netId] throws if this player's netId has no entry yet, even when other
-    /// entries exist.
+    /// Waits until this player's netId has an entry in playersPoints.
     /// </summary>
     void GameOver()
     {
         if (matchManager != null)
         {
-            if (matchManager.GetComponent<Deathmatch>().playersPoints.Count > 0)
+            if (matchManager.GetComponent<Deathmatch>().playersPoints.ContainsKey(netId))
             {
                 int playerPoints = matchManager.GetComponent<Deathmatch>().playersPoints[netId];
                 int winnerPoints = matchManager.GetComponent<Deathmatch>().winnerPoints;
@@ -547,12 +546,12 @@ public class PlayerGUI : MonoBehaviour
 
         if (Input.GetButtonDown("Fire2") == true)
         {
-            // Every object within the radius overwrites the previous one, so the last match in
-            // array order becomes the target.
+            // Every object within the radius and in front of the camera overwrites the previous
+            // one, so the last match in array order becomes the target.
             for (int i = 0; i < _hub._transponder.allTargetableObjects.Length; ++i)
             {
                 Vector3 screenPos = Camera.main.WorldToScreenPoint(_hub._transponder.allTargetableObjects[i].transform.position);
-                if (Vector2.Distance(screenCenter, screenPos) < screenScanRadius)
+                if (screenPos.z > 0 && Vector2.Distance(screenCenter, screenPos) < screenScanRadius)
                 {
                     targetedObject = _hub._transponder.allTargetableObjects[i];
                     targetFollow = true;
@@ -565,12 +564,16 @@ public class PlayerGUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs several times per frame in IMGUI; targetedObject must be set whenever targetFollow is
-    /// true.
+    /// Runs several times per frame in IMGUI; targeting stops when the targeted object is gone.
     /// </summary>
     void OnGUI()
     {
         GUI.Label(new Rect(screenCenter - rectSize / 2, rectSize), targetingZone); // Draw Screen Center
+        if (targetFollow == true && targetedObject == null)
+        {
+            stopTargeting = true;
+            targetFollow = false;
+        }
         if (stopTargeting == false)
         {
             if (targetFollow == true)

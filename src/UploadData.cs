@@ -22,7 +22,7 @@ public class UploadData : MonoBehaviour
     {
         byte[] myData = System.Text.Encoding.UTF8.GetBytes("This is some test data");
         // A PUT to the server root; the result is only logged.
-        UnityWebRequest www = UnityWebRequest.Put(url, myData);
+        using UnityWebRequest www = UnityWebRequest.Put(url, myData);
 
         // Wait for upload to complete
         yield return www.SendWebRequest();

@@ -1,4 +1,5 @@
 using Example;
+using Mirror;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -25,9 +26,12 @@ namespace Tests
             Assert.True(gui.crosshairGun.GetComponent<MeshRenderer>().enabled);
             Assert.False(game.Joined.Hub()._playerGUI.crosshairGun.GetComponent<MeshRenderer>().enabled);
 
+            // A player behind the camera is not targeted.
+            GameObject ahead = game.Joined;
+            game.Join(new Vector3(0, 1, -10));
             game.Run("press Fire2");
             Assert.True(gui.target.activeSelf);
-            Assert.Equal("NetId " + game.Joined.NetId(), player.Hud("Target/Text"));
+            Assert.Equal("NetId " + ahead.NetId(), player.Hud("Target/Text"));
 
             game.Run("hold MoveFrontBack=1 20");
             Assert.Equal(player.Hub()._rigidbody.velocity.magnitude * 5, gui.speedbar.GetComponent<RectTransform>().sizeDelta.y, 3);
@@ -36,6 +40,12 @@ namespace Tests
             game.Run("press Snapping");
             Assert.Equal("Walk Mode", player.Hud("Panel_CharacterStats/Left/Mode/Text"));
             Assert.False(gui.snapSurfacePoint.GetComponent<MeshRenderer>().enabled);
+
+            // The target leaves the game: Mirror forgets and destroys its object; the marker goes.
+            NetworkIdentity.spawned.Remove(ahead.NetId());
+            Object.Destroy(ahead);
+            Assert.DoesNotContain("Exception", game.Log("wait 2"));
+            Assert.False(gui.target.activeSelf);
         }
 
         [Fact]

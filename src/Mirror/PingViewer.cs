@@ -24,7 +24,7 @@ namespace Mirror
         {
             // rtt is in seconds and the cast truncates. For example, 0.0456 s shows as "45ms
             // ping".
-            pingViewer_Text.text = string.Format("{0}ms ping", (int)(NetworkTime.rtt * 1000));
+            if (showPing) pingViewer_Text.text = string.Format("{0}ms ping", (int)(NetworkTime.rtt * 1000));
         }
     }
 }

@@ -17,7 +17,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
@@ -65,6 +65,13 @@ namespace UnityEngine.Networking
                     : e is OperationCanceledException ? "Request timeout" : "Cannot connect to destination host";
             }
             return new UnityWebRequestAsyncOperation();
+        }
+
+        /// <summary>Lets go of the handler and the body.</summary>
+        public void Dispose()
+        {
+            downloadHandler = null;
+            body = null;
         }
     }
 }
