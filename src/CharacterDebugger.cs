@@ -28,9 +28,10 @@ public class CharacterDebugger : MonoBehaviour {
   
 	void Awake () {
 
-    // Awake runs before Start assigns hub, so this branch needs hub already set in the inspector.
+    // Awake runs before Start, so this branch takes the character's Hub the way Start does.
     if (checkSnappingOnStart)
     {
+      if (character.GetComponent<Hub>()) hub = character.GetComponent<Hub>();
       Debug.Log("Snap Position: " + hub._snap.surfacePosition);
       Debug.Log("Snap Normal: " + hub._snap.surfaceNormal);
       Debug.Log("RootFollowLook myNewNormal: " + hub._rootFollowLook.myNewNormal);
@@ -151,7 +152,7 @@ public class CharacterDebugger : MonoBehaviour {
         snapShotSnapPosition = hub._snap.surfacePosition;
         snapShotSnapNormal = hub._snap.surfaceNormal;
         snapShotCharacterPosition = character.transform.position;
-        snapShotCharacterNormal = hub._snap.surfaceNormal;
+        snapShotCharacterNormal = character.transform.up;
         snapOnce = true;
       }
 
@@ -198,25 +199,24 @@ public class CharacterDebugger : MonoBehaviour {
         Debug.LogError(debugMsg + "Snap |sphereRadius| is 0");
       }
 
-      // These comparisons use this object's transform, not character's. They match only when the
-      // debugger sits on the character itself. Vector3 == compares with a small tolerance, not
-      // exact equality.
-      if (hub._snap.rayCastOrigin != transform.position)
+      // These comparisons use character's transform, wherever the debugger sits. Vector3 ==
+      // compares with a small tolerance, not exact equality.
+      if (hub._snap.rayCastOrigin != character.transform.position)
       {
         Debug.LogError(debugMsg + "Snap |rayCastOrigin| should be transform.position");
       }
 
-      if (hub._snap.rayCastDirection != transform.forward)
+      if (hub._snap.rayCastDirection != character.transform.forward)
       {
         Debug.LogError(debugMsg + "Snap |rayCastDirection| should be transform.forward");
       }
 
-      if (hub._snap.sphereCastOrigin != transform.position)
+      if (hub._snap.sphereCastOrigin != character.transform.position)
       {
         Debug.LogError(debugMsg + "Snap |sphereCastOrigin| should be transform.position");
       }
 
-      if (hub._snap.sphereCastDirection != -transform.up)
+      if (hub._snap.sphereCastDirection != -character.transform.up)
       {
         Debug.LogError(debugMsg + "Snap |shpereCastDirection| should be -transform.up");
       }
@@ -229,12 +229,12 @@ public class CharacterDebugger : MonoBehaviour {
 
     if (runtime)
     {
-      if (hub._snap.ray.origin == transform.position)
+      if (hub._snap.ray.origin != character.transform.position)
       {
         Debug.LogError(debugMsg + "Snap |origin| should be -transform.up");
       }
 
-      if (hub._snap.ray.direction == transform.forward)
+      if (hub._snap.ray.direction != character.transform.forward)
       {
         Debug.LogError(debugMsg + "Snap |isActive| is not Active");
       }
@@ -467,17 +467,17 @@ public class CharacterDebugger : MonoBehaviour {
 
       // At start the character is expected to be standing still, with no movement on any axis and
       // zero current speed.
-      if (hub._characterConrolCenter.moveDirection.x > 0)
+      if (hub._characterConrolCenter.moveDirection.x != 0)
       {
         Debug.LogError(debugMsg + "CharacterControlCenter |moveDirection.x| is not 0");
       }
 
-      if (hub._characterConrolCenter.moveDirection.y > 0)
+      if (hub._characterConrolCenter.moveDirection.y != 0)
       {
         Debug.LogError(debugMsg + "CharacterControlCenter |moveDirection.y| is not 0");
       }
 
-      if (hub._characterConrolCenter.moveDirection.z > 0)
+      if (hub._characterConrolCenter.moveDirection.z != 0)
       {
         Debug.LogError(debugMsg + "CharacterControlCenter |moveDirection.z| is not 0");
       }

@@ -56,8 +56,10 @@ public class LookControl : MonoBehaviour
 
         if (_hub._fly.isActive)
         {
-            // In flight the previous world rotation is kept unchanged, free of any surface.
+            // In flight the previous world rotation is kept unchanged, free of any surface, and the
+            // next snap takes its surface as a new one.
             _hub.lookController.rotation = last_Look_WorldRotation;
+            last_MovingSurface = null;
         }
 
         // Re-aligns the up axis to the body up before applying input, which removes accumulated

@@ -2,7 +2,8 @@ using UnityEngine;
 using Mirror;
 
 /// <summary>
-/// Sends input to the server as Commands every fixed step, and the server applies the physics.
+/// Sends input to the server as Commands, the keys every fixed step and the mouse every frame, and
+/// the server applies the physics.
 /// </summary>
 public class SpielerController : NetworkBehaviour
 {
@@ -39,6 +40,16 @@ public class SpielerController : NetworkBehaviour
 
     }
 
+    void Update()
+    {
+        // Mouse deltas are per frame, so they are sent once a frame: raw, with no sensitivity or
+        // deltaTime scaling, and applied as degrees on the server.
+        if (isLocalPlayer)
+        {
+            CmdSendInputMouse(Input.GetAxis("Mouse Y"), Input.GetAxis("Mouse X"));
+        }
+    }
+
     void InputMove()
     {
         // Sends one Command per fixed step while the key is held, so impulses pile up at the
@@ -52,10 +63,6 @@ public class SpielerController : NetworkBehaviour
         {
             CmdSendInputBackward();
         }
-
-        // Raw mouse delta with no sensitivity or deltaTime scaling, applied as degrees on the
-        // server.
-        CmdSendInputMouse(Input.GetAxis("Mouse Y"), Input.GetAxis("Mouse X"));
     }
 
     [Command]

@@ -12,7 +12,7 @@ public class lookctrltest : MonoBehaviour
 
     void Start()
     {
-        
+        rotation = transform.rotation * Quaternion.Inverse(platt.rotation);
     }
 
     // Update is called once per frame
@@ -33,8 +33,8 @@ public class lookctrltest : MonoBehaviour
         // on mouse movement per frame.
         transform.Rotate(-lookUpDown * Time.deltaTime, lookLeftRight * Time.deltaTime, 0, Space.Self);
 
-        // The stored rotation is multiplied with the target's rotation next frame, so the target's
-        // rotation builds up over frames.
-        rotation = transform.rotation; // store rotation 
+        // Stored without the target's rotation, which the next frame multiplies back in, so the
+        // object turns along with the target.
+        rotation = transform.rotation * Quaternion.Inverse(platt.rotation); // store rotation
     }
 }

@@ -44,7 +44,7 @@ public class relativPosition : NetworkBehaviour
 
 
         localPos = movingSurface.InverseTransformPoint(transform.position);
-
+        spineRot = makeRelative ? Quaternion.Inverse(movingSurface.rotation) * spine.rotation : spine.rotation;
 
 
 

@@ -30,16 +30,15 @@ public class rotateCollider : NetworkBehaviour
             if (limitRotation)
             {
                 z = transform.eulerAngles.z;
-                if (transform.localEulerAngles.z > 45)
+                // Past 45 degrees either way the axis flips, so the tilt swings between -45 (315)
+                // and 45.
+                if (transform.localEulerAngles.z > 45 && transform.localEulerAngles.z < 180)
                 {
-                    // Flips direction every frame while above 45 degrees, so the axis can
-                    // oscillate.
                     rotationAxis *= -1;
                 }
-                if (transform.localEulerAngles.z < 315)
+                if (transform.localEulerAngles.z < 315 && transform.localEulerAngles.z >= 180)
                 {
-                    // Multiplying by 1 leaves the axis unchanged.
-                    rotationAxis *= 1;
+                    rotationAxis *= -1;
                 }
             }
             transform.Rotate(rotationAxis,Space.World);

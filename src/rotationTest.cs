@@ -89,7 +89,7 @@ public class rotationTest : MonoBehaviour
 
             Quaternion targetRotation = Quaternion.LookRotation(crossDir, bodyNormal);
             b.rotation = targetRotation;
-            b.rotation = Quaternion.FromToRotation(a.forward, b.forward);
+            rotDiffrence = Quaternion.FromToRotation(a.forward, b.forward);
         }
     }
 }

@@ -15,7 +15,7 @@ public class testCube : NetworkBehaviour
     {
         lastLocalPos = platt.InverseTransformPoint(transform.position);
 
-        diffRotation = platt.rotation;
+        diffRotation = Quaternion.Inverse(platt.rotation) * transform.rotation;
     }
 
     void Update()

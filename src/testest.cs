@@ -89,7 +89,7 @@ public class testest : MonoBehaviour
 
 
         // Casts from this object along the hips' down. A second ray then follows the hit normal.
-        // On a miss rayHit1 keeps its last values, which are used below.
+        // On a miss rayHit1 is empty and nothing below has ground to place the hips on.
         if (Physics.Raycast(transform.position, -hips.up, out rayHit1, 1.1f))
         {
             Debug.Log("ray 1 hitted");
@@ -103,6 +103,7 @@ public class testest : MonoBehaviour
             }
 
         }
+        if (rayHit1.collider == null) return;
 
 
 

@@ -13,8 +13,11 @@ namespace Tests
         [Fact]
         public void On_the_server_the_props_turn_ride_spin_drift_and_animate()
         {
-            Game game = Play.Start("host", "lab");
+            var game = new Game("host", "lab", Play.FreePort());
             Transform platform = Prop(game, "TurningPlatform").transform, cube = Prop(game, "RidingCube").transform;
+            // The cube stands turned on the platform.
+            cube.rotation = Quaternion.Euler(0, 30, 0);
+            game.Frames(1);
             Vector3 cubeOnPlatform = platform.InverseTransformPoint(cube.position);
             Vector3 enemy = Prop(game, "Enemy").transform.position;
             Animator animator = Prop(game, "AnimatedProp").GetComponent<Animator>();
@@ -26,10 +29,19 @@ namespace Tests
 
             Assert.Equal(0.5f * Time.frameCount, platform.eulerAngles.y, 1);
             Assert.True((platform.InverseTransformPoint(cube.position) - cubeOnPlatform).magnitude < 0.01f);
+            Assert.Equal(30, (Quaternion.Inverse(platform.rotation) * cube.rotation).eulerAngles.y, 1);
             Assert.True(Prop(game, "Spinner").transform.eulerAngles.y > 90);
             Assert.NotEqual(enemy, Prop(game, "Enemy").transform.position);
             Assert.False(Prop(game, "PhysicsBall").GetComponent<Rigidbody>().isKinematic);
             Assert.True(Prop(game, "AnimatedProp").GetComponent<Rigidbody>().velocity.magnitude > 0);
+
+            // A limited tilt swings between -45 and 45 degrees.
+            var tilt = platform.GetComponent<rotateCollider>();
+            platform.rotation = Quaternion.identity;
+            tilt.rotationAxis = new Vector3(0, 0, -0.5f);
+            tilt.limitRotation = true;
+            game.Until(() => platform.eulerAngles.z > 300 && platform.eulerAngles.z < 320);
+            game.Until(() => platform.eulerAngles.z > 30 && platform.eulerAngles.z < 45, 200);
         }
 
         [Fact]
@@ -75,6 +87,13 @@ namespace Tests
             Assert.True((testest.position - start).magnitude > 0.4f);
             Assert.True(player.position.z > spieler.position.z + 0.1f);
             Assert.True(c.localEulerAngles.y > 0.5f);
+            // b stands on the floor facing along c.
+            Transform b = Prop(game, "rotationTest").GetComponent<rotationTest>().b;
+            Assert.Equal(c.eulerAngles.y, b.eulerAngles.y, 1);
+
+            // testest walks off its platform and stays at its edge, one unit above it.
+            game.Log("hold Vertical=1 30");
+            Assert.Equal(2, testest.position.y, 3);
         }
     }
 }

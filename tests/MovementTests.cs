@@ -155,6 +155,17 @@ namespace Tests
             Assert.Equal(0, hub.oneAxisHip.localEulerAngles.x, 3);
             Assert.Equal(0, hub.oneAxisHip.localEulerAngles.z, 3);
             Assert.InRange(hub.oneAxisHip.localEulerAngles.y - (hub.lookController.eulerAngles.y - body), -0.5f, 0.5f);
+
+            // Snapping back onto the turning platform after a flight keeps the look where it was.
+            game = Play.Start();
+            hub = game.LocalPlayer.Hub();
+            game.SnapOntoPlatform();
+            game.Run("press Snapping");
+            game.Run("wait 20");
+            Vector3 look = hub.lookController.forward;
+            game.Run("press Snapping");
+            Assert.True(hub._snap.isActive);
+            Assert.True(Vector3.Angle(look, hub.lookController.forward) < 1.5f);
         }
 
         [Fact]

@@ -48,17 +48,23 @@ namespace Tests
             player.transform.Find("EventSystem/Canvas/" + path).GetComponent<Text>().text;
 
         /// <summary>Runs the typed lines and returns what was logged meanwhile.</summary>
-        public static string Log(this Game game, params string[] lines)
+        public static string Log(this Game game, params string[] lines) => Capture(() =>
+        {
+            foreach (string line in lines)
+            {
+                if (!game.Run(line)) throw new ArgumentException("not understood: " + line);
+            }
+        });
+
+        /// <summary>Runs the action and returns what was logged meanwhile.</summary>
+        public static string Capture(Action action)
         {
             TextWriter console = Console.Out;
             var log = new StringWriter();
             Console.SetOut(log);
             try
             {
-                foreach (string line in lines)
-                {
-                    if (!game.Run(line)) throw new ArgumentException("not understood: " + line);
-                }
+                action();
             }
             finally
             {

@@ -158,6 +158,20 @@ namespace Tests
 
             Assert.Contains("Error: Character Debugger: Hub missing |_simpleIKSolver| Component", log);
             Assert.Contains("Character Debugger: ... Snap Variables check complete", log);
+
+            // On an object of its own, with the Hub left to Start, a set-up ray logs no snap error.
+            var holder = new GameObject("Debugger");
+            holder.SetActive(false);
+            var debugger = holder.AddComponent<CharacterDebugger>();
+            debugger.character = game.LocalPlayer;
+            debugger.checkSnappingOnStart = debugger.starttime = debugger.runtime = debugger.checkComponents = true;
+            log = Play.Capture(() => { holder.SetActive(true); game.Frames(1); });
+
+            Assert.Contains("Snap Position: ", log);
+            Assert.DoesNotContain("Exception", log);
+            Assert.DoesNotContain("should be transform", log);
+            Assert.DoesNotContain("should be -transform", log);
+            Assert.DoesNotContain("is not Active", log);
         }
     }
 }
