@@ -1,23 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+
 namespace Mirror
 {
-    [UnityEngine.DisallowMultipleComponent]
-    [UnityEngine.AddComponentMenu("Network/NetworkPingDisplay")]
-    [UnityEngine.HelpURL("https://mirror-networking.com/docs/Components/NetworkPingDisplay.html")]
-    public class PingViewer : UnityEngine.MonoBehaviour
+    [DisallowMultipleComponent]
+    [AddComponentMenu("Network/NetworkPingDisplay")]
+    [HelpURL("https://mirror-networking.com/docs/Components/NetworkPingDisplay.html")]
+    public class PingViewer : MonoBehaviour
     {
 
-        public UnityEngine.UI.Text pingViewer_Text;
-        [UnityEngine.SerializeField] bool showPing = true;
-        [UnityEngine.SerializeField] UnityEngine.Vector2 position = new UnityEngine.Vector2(200, 0);
-        [UnityEngine.SerializeField] int fontSize = 24;
-        [UnityEngine.SerializeField] UnityEngine.Color textColor = new UnityEngine.Color32(255, 255, 255, 80);
-        UnityEngine.GUIStyle style;
+        public Text pingViewer_Text;
+        [SerializeField] bool showPing = true;
+        [SerializeField] Vector2 position = new Vector2(200, 0);
+        [SerializeField] int fontSize = 24;
+        [SerializeField] Color textColor = new Color32(255, 255, 255, 80);
+        GUIStyle style;
         /// <summary>
         /// Needs a Text component on the same object.
         /// </summary>
         void Awake()
         {
-            pingViewer_Text = this.GetComponent<UnityEngine.UI.Text>();
+            pingViewer_Text = GetComponent<Text>();
         }
 
         void Update()
