@@ -6,9 +6,6 @@ using UnityEngine.Networking;
 public class UploadData : MonoBehaviour
 {
   
-    /// <summary>
-    /// The coroutine uses its own local copy of the same bytes.
-    /// </summary>
     byte[] myData = System.Text.Encoding.UTF8.GetBytes("This is some test data");
     public string url = "https://lobby.example:7778/";
 
@@ -20,7 +17,6 @@ public class UploadData : MonoBehaviour
 
     IEnumerator Upload()
     {
-        byte[] myData = System.Text.Encoding.UTF8.GetBytes("This is some test data");
         // A PUT to the server root; the result is only logged.
         using UnityWebRequest www = UnityWebRequest.Put(url, myData);
 
